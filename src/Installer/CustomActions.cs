@@ -4,8 +4,8 @@ using Microsoft.Deployment.WindowsInstaller;
 
 namespace TorneZa
 {
-	public class CustomActions
-	{
+    public class CustomActions
+    {
         [CustomAction]
         public static ActionResult GetSystemAccountName(Session session)
         {
